@@ -192,7 +192,7 @@ public class ResultManagerScript : MonoBehaviour
         }
 
         //★★★スキンドロップダイアログチェック
-        if (PDataMSc.DropSkinData[0] != EN_SKIN_KIND.NONE)
+        if (PDataMSc.DropSkinData[0] != EN_ITEM_KIND.ITEM_NONE)
         {
             // Only the first slot is checked. NONE there means nothing dropped.
             DropItemDialogFlg = true;
