@@ -13,7 +13,6 @@ public static class Host
 {
 	public static void Start(string scene)
 	{
-		Engine.Reset();
 		Scenes.Register();
 		Engine.LoadScene(scene);
 		Engine.RunFrame();
@@ -72,7 +71,7 @@ public static class Host
 			var image = go.GetComponent<Image>();
 			string s = go.GetComponent<Button>() != null ? "[" + go.name + "]" + Quote(Label(go)) : go.name
 				+ (text != null && text.enabled ? Quote(text.text) : "");
-			if (image != null && image.sprite != null) s += " <" + image.sprite.name + ">";
+			if (image != null && image.sprite != null) s += " <" + image.sprite.name + "> at " + go.transform.position;
 			if (s != go.name) Console.WriteLine("  " + s);
 		}
 		SoundManager sound = SingletonMonoBehaviour<SoundManager>.Instance;

@@ -95,7 +95,9 @@ public static class Scenes
 		RunManagerScript rm = run.AddComponent<RunManagerScript>();
 		Set(rm, "PreStoryObj", StageStory());
 		Set(rm, "DialogCanvasObj", dialogs);
-		Obj("Background").AddComponent<Done_BGScroller>().scrollSpeed = -1f;
+		GameObject bg = Obj("Background");
+		bg.AddComponent<Done_BGScroller>().scrollSpeed = -1f;
+		bg.AddComponent<Image>().sprite = new SpriteAtlas().GetSprite("haikei");
 	}
 
 	static void Result()
@@ -163,7 +165,7 @@ public static class Scenes
 			GameObject b = Obj(kind.ToString(), g);
 			BuyScript bs = s.BuySc[i] = b.AddComponent<BuyScript>();
 			Set(bs, "KakinKind", kind);
-			Set(bs, "KakakuText", Text("Price", b));
+			Set(bs, "KakakuText", Text("Label", b));
 			Set(bs, "ShopMSc", s);
 			Click(b, bs, "BuyButtonOn", null);
 		}
