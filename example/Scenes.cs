@@ -68,7 +68,8 @@ public static class Scenes
 		GameObject main = Obj("MainUI");
 		AreaSelectManagerScript am = Obj("AreaSelectManager").AddComponent<AreaSelectManagerScript>();
 		am.MainUIObj = main;
-		am.TicketText = Text("TicketText", main);
+		// One ticket label in the header serves the screen, the shop and the item view.
+		am.TicketText = Text("TicketText", Obj("Header"));
 		Btn("BackButton", main, am, "BackButtonOn", "戻る");
 		Btn("ShopButton", main, am, "ShopButtonOn", "ショップ");
 		Btn("ItemButton", main, am, "ItemButtonOn", "アイテム");
@@ -79,8 +80,8 @@ public static class Scenes
 		{
 			am.AreaSMSc.TitleText[i] = Text("Label", Btn("Area" + i, am.AreaSMSc.gameObject, am, "BattleStart", null, i));
 		}
-		am.ShopMSc = Shop(am, "ShopBackButtonOn");
-		am.ItemVSc = ItemView(am, "ItemViewBackButtonOn", null);
+		am.ShopMSc = Shop(am, "ShopBackButtonOn", am.TicketText);
+		am.ItemVSc = ItemView(am, "ItemViewBackButtonOn", null, am.TicketText);
 		Set(am, "DialogCanvasObj", Obj("DialogCanvas"));
 		Set(am, "PreMini1ButtonDialog", Popup("Popup", "", ""));
 		am.FadeSc = Fade();
@@ -106,7 +107,7 @@ public static class Scenes
 		GameObject main = Obj("MainUI");
 		ResultManagerScript rm = Obj("ResultManager").AddComponent<ResultManagerScript>();
 		Set(rm, "MainUIObj", main);
-		rm.TicketText = Text("TicketText", main);
+		rm.TicketText = Text("TicketText", Obj("Header"));
 		rm.NowScoreText = Text("NowScoreText", main);
 		rm.HiScoreText = Text("HiScoreText", main);
 		rm.NewHiScoreObj = Text("NewHiScore", main, "NEW").gameObject;
@@ -129,8 +130,8 @@ public static class Scenes
 		rm.PAnimeSS_Root.AnimationNames = new[] { "anime_Good", "anime_Bad", "anime_Normal" };
 		rm.AreaBackImage1 = Obj("AreaBackImage").AddComponent<Image>();
 		Set(rm, "AreaAtlas", new SpriteAtlas());
-		rm.ShopMSc = Shop(rm, "ShopBackButtonOn");
-		rm.ItemVSc = ItemView(rm, "ItemViewBackButtonOn", 2);
+		rm.ShopMSc = Shop(rm, "ShopBackButtonOn", rm.TicketText);
+		rm.ItemVSc = ItemView(rm, "ItemViewBackButtonOn", 2, rm.TicketText);
 		Set(rm, "DialogCanvasObj", Obj("DialogCanvas"));
 		rm.FadeSc = Fade();
 		Set(rm, "PreMini1ButtonDialog", Popup("Popup", "", ""));
@@ -153,11 +154,11 @@ public static class Scenes
 		return a;
 	}
 
-	static ShopManagerScript Shop(MonoBehaviour manager, string back)
+	static ShopManagerScript Shop(MonoBehaviour manager, string back, TextMeshProUGUI ticket)
 	{
 		GameObject g = Obj("ShopDialog", null, false);
 		ShopManagerScript s = g.AddComponent<ShopManagerScript>();
-		s.TicketText = Text("TicketText", g);
+		s.TicketText = ticket;
 		s.BuySc = new BuyScript[9];
 		for (int i = 0; i < 9; i++)
 		{
@@ -174,11 +175,11 @@ public static class Scenes
 		return s;
 	}
 
-	static ItemViewScript ItemView(MonoBehaviour manager, string back, int? arg)
+	static ItemViewScript ItemView(MonoBehaviour manager, string back, int? arg, TextMeshProUGUI ticket)
 	{
 		GameObject g = Obj("ItemView");
 		ItemViewScript iv = g.AddComponent<ItemViewScript>();
-		iv.TicketText = Text("TicketText", g);
+		iv.TicketText = ticket;
 		iv.ItemListText = Text("ItemList", g);
 		Btn("TabOsusume", g, iv, "ChangeTab", "おすすめ", (int)EN_ITEM_TAB.OSUSUME);
 		Btn("Tab1", g, iv, "ChangeTab", "タブ1", (int)EN_ITEM_TAB.S1);

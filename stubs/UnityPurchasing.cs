@@ -93,7 +93,7 @@ namespace UnityEngine.Purchasing
 		{
 			int yen;
 			definition = def;
-			availableToPurchase = StandInStore.Prices.TryGetValue(def.id, out yen);
+			availableToPurchase = StandInStore.Prices.TryGetValue(def.id.Split('.')[0], out yen);
 			metadata = new ProductMetadata(availableToPurchase ? "¥" + yen.ToString("#,##0") : "");
 		}
 	}
@@ -155,15 +155,15 @@ namespace UnityEngine.Purchasing
 		}
 	}
 
-	// The stand-in store's own side, for tests: its price list and the receipts it issued.
+	// The stand-in store's own side, for tests: its price list (by the product id's first part) and the receipts it issued.
 	public static class StandInStore
 	{
 		internal static readonly Dictionary<string, int> Prices = new Dictionary<string, int>
 		{
-			{ "ticket_one.com.elvirix", 120 }, { "ticket_s.com.elvirix", 120 }, { "ticket_m.com.elvirix", 480 },
-			{ "ticket_l.com.elvirix", 960 }, { "ticket_ll.com.elvirix", 3000 },
-			{ "lvup_player_s.com.elvirix", 120 }, { "lvup_player_l.com.elvirix", 480 },
-			{ "lvup_anima_s.com.elvirix", 120 }, { "lvup_anima_l.com.elvirix", 480 },
+			{ "ticket_one", 120 }, { "ticket_s", 120 }, { "ticket_m", 480 },
+			{ "ticket_l", 960 }, { "ticket_ll", 3000 },
+			{ "lvup_player_s", 120 }, { "lvup_player_l", 480 },
+			{ "lvup_anima_s", 120 }, { "lvup_anima_l", 480 },
 		};
 
 		internal static bool Deliver;
