@@ -55,7 +55,7 @@ public static class Host
 		go.GetComponent<Button>().Tap();
 	}
 
-	static string Label(GameObject go)
+	public static string Label(GameObject go)
 	{
 		return Engine.Tree(go).Select(g => g.GetComponent<TextMeshProUGUI>()).Where(t => t != null).Select(t => t.text).FirstOrDefault();
 	}

@@ -93,7 +93,6 @@ public class AdfurikunMovieNativeAdViewUtility : MonoBehaviour
 
 	private GameObject srcObject;
 	private bool loaded, shown;
-	private float viewX, viewY, viewW, viewH;
 
 	public void setMovieNativeAdViewSrcObject(GameObject obj) { srcObject = obj; }
 
@@ -108,10 +107,7 @@ public class AdfurikunMovieNativeAdViewUtility : MonoBehaviour
 		});
 	}
 
-	public void setMovieNativeAdView(float x, float y, float w, float h)
-	{
-		viewX = x; viewY = y; viewW = w; viewH = h;
-	}
+	public void setMovieNativeAdView(float x, float y, float w, float h) { }
 
 	public void playMovieNativeAdView()
 	{

@@ -4,14 +4,9 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public int samples;
-		public int channels;
-		public int frequency;
-		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -21,40 +16,25 @@ namespace UnityEngine
 		[SerializeField] private float m_Volume = 1f;
 		[SerializeField] private bool m_Loop;
 		[SerializeField] private bool m_Mute;
+		private bool playing, paused;
+
 		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
 		public float volume { get { return m_Volume; } set { m_Volume = value < 0f ? 0f : (value > 1f ? 1f : value); } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-
-		private bool playing, paused;
-		private float startTime, pausedAt;
-
-		// A non-looping clip ends after its length; a paused source is not playing.
-		public bool isPlaying
-		{
-			get { return playing && !paused && (m_Loop || m_Clip == null || Time.time - startTime < m_Clip.length); }
-		}
+		public bool isPlaying { get { return playing && !paused; } }
 
 		public void Play()
 		{
 			if (m_Clip == null) return;
 			playing = true;
 			paused = false;
-			startTime = Time.time;
 			Hear(m_Clip);
 		}
 
-		public void Stop() { playing = false; paused = false; }
+		public void Pause() { paused = playing; }
 
-		public void Pause()
-		{
-			if (playing && !paused) { paused = true; pausedAt = Time.time; }
-		}
-
-		public void UnPause()
-		{
-			if (paused) { paused = false; startTime += Time.time - pausedAt; }
-		}
+		public void UnPause() { paused = false; }
 
 		// Plays over whatever the source plays; does not change clip or isPlaying.
 		public void PlayOneShot(AudioClip clip)

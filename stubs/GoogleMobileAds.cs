@@ -21,7 +21,6 @@ namespace GoogleMobileAds.Api
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
-		public string Message { get; set; }
 	}
 
 	public class BannerView
@@ -53,7 +52,7 @@ namespace GoogleMobileAds.Api
 				}
 				else if (OnAdFailedToLoad != null)
 				{
-					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Network Error" });
+					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
 				}
 			});
 		}

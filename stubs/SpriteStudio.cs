@@ -7,8 +7,7 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 {
 	public string[] AnimationNames = new string[0];
 
-	public int PlayingIndex { get; private set; } = -1;
-	public string PlayingName { get { return PlayingIndex < 0 ? null : AnimationNames[PlayingIndex]; } }
+	public string Playing;
 
 	public int IndexGetAnimation(string name)
 	{
@@ -19,8 +18,8 @@ public class Script_SpriteStudio_Root : MonoBehaviour
 	public bool AnimationPlay(int index, int times, int frame)
 	{
 		if (AnimationNames == null || index < 0 || index >= AnimationNames.Length) return false;
-		PlayingIndex = index;
-		Engine.Say("[anime] " + AnimationNames[index]);
+		Playing = AnimationNames[index];
+		Engine.Say("[anime] " + Playing);
 		return true;
 	}
 }

@@ -67,8 +67,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 	}
 
 	public class GameObject : Object
@@ -88,7 +86,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
 		{
@@ -172,9 +169,6 @@ namespace UnityEngine
 				if (value != null) value.children.Add(this); else if (!go.asset) Engine.roots.Add(go);
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 
 		public Vector3 position
 		{
@@ -221,8 +215,6 @@ namespace UnityEngine
 			if (Engine.Step(co)) Engine.routines.Add(co);
 			return co;
 		}
-
-		public void StopAllCoroutines() { Engine.routines.RemoveAll(r => r.owner == this); }
 	}
 
 	public class Coroutine
@@ -244,13 +236,10 @@ namespace UnityEngine
 	public class WWW
 	{
 		public byte[] bytes;
-		public string error;
-		public bool isDone { get { return true; } }
 
-		public WWW(string url)
+		public WWW(string path)
 		{
-			string path = url.StartsWith("file://") ? url.Substring(7) : url;
-			if (File.Exists(path)) bytes = File.ReadAllBytes(path); else error = "not found: " + url;
+			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
 		}
 	}
 
@@ -259,7 +248,6 @@ namespace UnityEngine
 		internal string scene;
 		public float progress;
 		public bool allowSceneActivation = true;
-		public bool isDone;
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -272,7 +260,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
@@ -282,8 +269,6 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
 	}
 
 	public static class Time
@@ -423,7 +408,6 @@ namespace UnityEngine
 					loadOp = null;
 					LoadScene(op.scene);
 					op.progress = 1f;
-					op.isDone = true;
 				}
 				else loadOp.progress = 0.9f;
 			}

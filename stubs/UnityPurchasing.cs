@@ -47,22 +47,20 @@ namespace UnityEngine.Purchasing
 	public class ConfigurationBuilder
 	{
 		internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
-		internal string googlePublicKey;
 
+		// The stand-in store checks its own receipts, so the key is not kept.
 		private class GooglePlayConfiguration : IGooglePlayConfiguration
 		{
-			private readonly ConfigurationBuilder builder;
-			public GooglePlayConfiguration(ConfigurationBuilder b) { builder = b; }
-			public void SetPublicKey(string key) { builder.googlePublicKey = key; }
+			public void SetPublicKey(string key) { }
 		}
 
 		public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
 
-		public T Configure<T>() where T : IStoreConfiguration { return (T)(IStoreConfiguration)new GooglePlayConfiguration(this); }
+		public T Configure<T>() where T : IStoreConfiguration { return (T)(IStoreConfiguration)new GooglePlayConfiguration(); }
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			definitions.Add(new ProductDefinition(id, type));
+			definitions.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -70,9 +68,8 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public string storeSpecificId { get; private set; }
-		public ProductType type { get; private set; }
-		internal ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+		public string storeSpecificId { get { return id; } }
+		internal ProductDefinition(string id) { this.id = id; }
 	}
 
 	public class ProductMetadata
@@ -175,7 +172,7 @@ namespace UnityEngine.Purchasing
 		// A purchase of productId carrying the given receipt (e.g. a forged one), to feed ProcessPurchase.
 		public static PurchaseEventArgs Purchase(string productId, string receipt)
 		{
-			return new PurchaseEventArgs(new Product(new ProductDefinition(productId, ProductType.Consumable)) { receipt = receipt });
+			return new PurchaseEventArgs(new Product(new ProductDefinition(productId)) { receipt = receipt });
 		}
 
 		internal static string Issue(string productId)

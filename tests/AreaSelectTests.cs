@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -19,7 +18,7 @@ public class AreaSelectTests : SceneTest
 		StandInStore.DeliverPurchases(deliver);
 	}
 
-	static string Label(string n) { return Engine.Tree(Find(n)).Select(g => g.GetComponent<TextMeshProUGUI>()).First(t => t != null).text; }
+	static string Label(string n) { return Host.Label(Find(n)); }
 	static string Pos(string n) { Vector3 p = Find(n).transform.localPosition; return p.x + "," + p.y; }
 	int Count(string s) { return Out.ToString().Split('\n').Count(l => l.Trim() == s); }
 
