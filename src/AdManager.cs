@@ -282,7 +282,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 	{
 		Debug.Log("全面広告  HandleOnAdLeavingApplication");
 		is_close_interstitial = true;
-		if (Application.internetReachability != NetworkReachability.NotReachable)
+		// A showing ad (BGMPauseFlg) is kept for its close event, which reloads and resumes music.
+		if (!BGMPauseFlg && Application.internetReachability != NetworkReachability.NotReachable)
 		{
 			RequestInterstitial();
 		}

@@ -233,6 +233,7 @@ public class Purchaser : SingletonMonoBehaviour<Purchaser>, IStoreListener
             PopupScript obj = Instantiate (PreKakinOKObj, ParentCanvasObj.transform).GetComponent<PopupScript>();
             obj.SetSetumei("処理に失敗しました。",34f);
             obj.SetTitle("課金");
+            obj.SetButtonCallBack(KakinDialogCallBack);
         }
 
         // Product IDs are compared ordinally. Each ID grants a fixed amount, for example ticket_m
@@ -272,6 +273,11 @@ public class Purchaser : SingletonMonoBehaviour<Purchaser>, IStoreListener
 
             }else{
                 Debug.Log(String.Format("ProcessPurchase: FAIL. Unrecognized product: '{0}'", args.purchasedProduct.definition.id));
+                if (ParentCanvasObj==null){ ParentCanvasObj = GameObject.Find ("DialogCanvas"); }
+                PopupScript ng = Instantiate (PreKakinOKObj, ParentCanvasObj.transform).GetComponent<PopupScript>();
+                ng.SetSetumei("処理に失敗しました。",34f);
+                ng.SetTitle("課金");
+                ng.SetButtonCallBack(KakinDialogCallBack);
             }
         }
 

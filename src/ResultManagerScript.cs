@@ -777,8 +777,8 @@ public class ResultManagerScript : MonoBehaviour
         SoundManager.Instance.PlaySE(EN_SE_SYSTEM.SE_PIKO_OK);
         PrezentAnimeObj.SetActive(true);
         PrezentObj.SetActive(true);
-        ShowDialog();
         ButtonLock = false;
+        ShowDialog();
     }
 
     //ボタンイベント////////////////////////////////////////////////////////////////////////////

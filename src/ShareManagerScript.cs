@@ -99,6 +99,7 @@ public class ShareManagerScript : SingletonMonoBehaviour<ShareManagerScript>
 		// Copied to the temporary cache so the share call receives a plain file path.
 		string imagePath = Application.temporaryCachePath + "/shimage.png";
 		System.IO.File.WriteAllBytes(imagePath, www.bytes);
+		www.Dispose();
 
 		SocialConnector.Share(text, url, imagePath);
 		WaitFlg = false;

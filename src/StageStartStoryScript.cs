@@ -338,7 +338,6 @@ public class StageStartStoryScript : MonoBehaviour
 			OyaManagerObj.GetComponent<ResultManagerScript>().ItemVSc.ChangeTab(EN_ITEM_TAB.S1);
 			TachFunc();
 			Tab1MaskObj.SetActive(false);
-			TouchOnFlg = true;
 		}
 	}
 
@@ -370,7 +369,6 @@ public class StageStartStoryScript : MonoBehaviour
 
 			BackImageObj.SetActive(true);
 			TachFunc();
-			TouchOnFlg = true;
 			TextMesh.gameObject.transform.localPosition = new Vector3(0, -0, 0);
 		}
 	}
@@ -391,7 +389,6 @@ public class StageStartStoryScript : MonoBehaviour
 			BuyItemObj.SetActive(false);
 			BackImageObj.SetActive(true);
 			TachFunc();
-			TouchOnFlg = true;
 		}
 	}
 
@@ -528,6 +525,7 @@ public class StageStartStoryScript : MonoBehaviour
 						TouchOnFlg = false;
 						SetumeiNo = 0;
 						SetImageViewNo(ViewClearNo);
+						StartStoryBGM();
 						SetTutorialData();
 					}
 				}

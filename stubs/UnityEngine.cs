@@ -233,7 +233,7 @@ namespace UnityEngine
 	public class WaitForEndOfFrame { }
 
 	// Reads a local file at once (the stand-in has no network).
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public byte[] bytes;
 
@@ -241,6 +241,8 @@ namespace UnityEngine
 		{
 			if (File.Exists(path)) bytes = File.ReadAllBytes(path);
 		}
+
+		public void Dispose() { bytes = null; }
 	}
 
 	public class AsyncOperation
