@@ -70,11 +70,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 		// scene loads.
 		if (this != SingletonMonoBehaviour<AdManager>.Instance)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
-			UnityEngine.Object.DontDestroyOnLoad(this);
+			DontDestroyOnLoad(this);
 			CustomBannerFlg = false;
 			KakinDialogFlg = false;
 		}
@@ -101,12 +101,12 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 		// the next frame.
 		if (!InitMovieFlg)
 		{
-			AdfuriMovieU.setMovieRewardSrcObject(base.gameObject);
+			AdfuriMovieU.setMovieRewardSrcObject(gameObject);
 			InitMovieFlg = true;
 			Debug.Log("setMovieRewardSrcObject を　設定したよ");
 			if (MovieNativeFlg)
 			{
-				AdfuriCustomMovieU.setMovieNativeAdViewSrcObject(base.gameObject);
+				AdfuriCustomMovieU.setMovieNativeAdViewSrcObject(gameObject);
 				AdfuriCustomMovieU.loadMovieNativeAdView();
 			}
 		}
@@ -125,17 +125,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 	{
 		Debug.Log("ReadCustomBanner");
 		string estimateId = Android_CustomBanner_Adfuri;
-		float scale = 1f;
 		// Pixels are converted to dp at 160 dpi per dp. For example, 1080 px wide at 480 dpi gives
 		// a scale of 3 and a width of 360 dp.
-		scale = (float)Screen.dpi / 160f;
-		float screenWidthDp = (float)Screen.width / scale;
-		float screenHeightDp = (float)Screen.height / scale;
-		float width = 320f;
-		float height = 568f;
-		float viewX = 0f;
-		float viewY = 0f;
-		width = screenWidthDp;
+		float scale = Screen.dpi / 160f;
+		float screenWidthDp = Screen.width / scale;
+		float width = screenWidthDp;
 		// Width is at least 300 dp, and height is 5/6 of width but at least 250 dp. So 360 dp
 		// gives 300 dp of height, and 300 dp gives 250 dp. The top edge sits at 57% of the screen
 		// height.
@@ -143,13 +137,13 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 		{
 			width = 300f;
 		}
-		height = width * 0.8333333f;
+		float height = width * 0.8333333f;
 		if (height < 250f)
 		{
 			height = 250f;
 		}
-		viewX = 0f;
-		viewY = (float)Screen.height * 0.57f;
+		float viewX = 0f;
+		float viewY = Screen.height * 0.57f;
 		AdfurikunSc.addCustomSizeAd(estimateId, viewX, viewY, width, height, AdfurikunBannerAd.AndroidTransition.ADF_TRANSITION_NONE, viewflg);
 		Debug.Log("アドフリのカスタムバナー設定");
 	}
@@ -158,11 +152,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 	{
 		// On a 1920 px tall screen, baseSize is about 1082, width about 974 and height about 548
 		// (16:9). viewX centres a baseSize-wide column and then insets it by 5%.
-		float baseSize = (float)Screen.height * 0.56338f;
+		float baseSize = Screen.height * 0.56338f;
 		float width = baseSize * 0.9f;
 		float height = width * 0.5625f;
-		float viewX = baseSize * 0.05f + ((float)Screen.width - baseSize) * 0.5f;
-		float viewY = (float)Screen.height * 0.6f;
+		float viewX = baseSize * 0.05f + (Screen.width - baseSize) * 0.5f;
+		float viewY = Screen.height * 0.6f;
 		AdfuriCustomMovieU.setMovieNativeAdView(viewX, viewY, width, height);
 	}
 
@@ -242,8 +236,7 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 	public bool ShowInterstitial()
 	{
 		bool result = false;
-		bool enabled = true;
-		if (enabled && interstitial != null && interstitial.IsLoaded())
+		if (interstitial != null && interstitial.IsLoaded())
 		{
 			Debug.Log("全画面表示");
 			interstitial.Show();
@@ -303,24 +296,19 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 
 	public bool CheckMoviewJyunbi()
 	{
-		bool ready = false;
-		if (!ready)
-		{
-			ready = AdfuriMoviewJyunbi();
-			Debug.Log("アドフリの動画状態 ret = " + ready);
-		}
+		bool ready = AdfuriMoviewJyunbi();
+		Debug.Log("アドフリの動画状態 ret = " + ready);
 		return ready;
 	}
 
 	public void MovieRewardPlay()
 	{
-		bool enabled = true;
 		DougaStartFlg = true;
 		// Both result flags are cleared here and set by MovieRewardCallback. If the video isn't
 		// prepared, nothing plays and the loader restarts.
 		PDataMSc.DougaOK = false;
 		PDataMSc.DougaClose = false;
-		if (enabled && AdfuriMoviewJyunbi())
+		if (AdfuriMoviewJyunbi())
 		{
 			Debug.Log("アドフリの動画開始");
 			AdfuriMovieU.playMovieReward();
@@ -357,33 +345,33 @@ public class AdManager : SingletonMonoBehaviour<AdManager>
 		{
 			return;
 		}
-		switch ((AdfurikunMovieRewardUtility.ADF_MovieStatus)state)
+		switch (status)
 		{
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.NOT_PREPARED:
-			Debug.Log(string.Empty + adnetworkKey + ":準備が未完了");
+			Debug.Log(adnetworkKey + ":準備が未完了");
 			PDataMSc.DougaClose = true;
 			DougaStartFlg = false;
 			break;
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.IS_PREPARED:
-			Debug.Log(string.Empty + adnetworkKey + ":準備完了");
+			Debug.Log(adnetworkKey + ":準備完了");
 			break;
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAY_START:
 			break;
 		// Only PLAY_FINISH grants the reward through DougaOK. NOT_PREPARED, PLAY_FAILED and
 		// MOVIE_CLOSE only set DougaClose, and each of them ends the session.
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAY_FINISH:
-			Debug.Log(string.Empty + adnetworkKey + ":再生完了");
+			Debug.Log(adnetworkKey + ":再生完了");
 			PDataMSc.DougaOK = true;
 			PDataMSc.DougaClose = true;
 			DougaStartFlg = false;
 			break;
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAY_FAILED:
-			Debug.Log(string.Empty + adnetworkKey + ":再生失敗");
+			Debug.Log(adnetworkKey + ":再生失敗");
 			PDataMSc.DougaClose = true;
 			DougaStartFlg = false;
 			break;
 		case AdfurikunMovieRewardUtility.ADF_MovieStatus.MOVIE_CLOSE:
-			Debug.Log(string.Empty + adnetworkKey + ":動画を閉じた");
+			Debug.Log(adnetworkKey + ":動画を閉じた");
 			PDataMSc.DougaClose = true;
 			DougaStartFlg = false;
 			break;
