@@ -127,7 +127,7 @@ public class AreaSelectManagerScript : MonoBehaviour
 
 	private void CompDialogDraw()
 	{
-		GameObject dialogObj = UnityEngine.Object.Instantiate(PreMini1ButtonDialog, DialogCanvasObj.transform);
+		GameObject dialogObj = Instantiate(PreMini1ButtonDialog, DialogCanvasObj.transform);
 		PopupScript popup = dialogObj.GetComponent<PopupScript>();
 		popup.SetButtonCallBack(CompDialogCallBack);
 		popup.SetTitle("コンプリート報酬");
@@ -136,7 +136,7 @@ public class AreaSelectManagerScript : MonoBehaviour
 
 	private void PowerupDialogDraw(int kind)
 	{
-		GameObject dialogObj = UnityEngine.Object.Instantiate(PreMini1ButtonDialog, DialogCanvasObj.transform);
+		GameObject dialogObj = Instantiate(PreMini1ButtonDialog, DialogCanvasObj.transform);
 		PopupScript popup = dialogObj.GetComponent<PopupScript>();
 		popup.SetButtonCallBack(PowerupDialogCallBack);
 		popup.SetTitle("パワーアップ上限解放");

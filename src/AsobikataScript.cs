@@ -49,7 +49,7 @@ public class AsobikataScript : MonoBehaviour
             NextButtonObj.SetActive(true);
         }
         ImageView.sprite = TutoSpAtlas.GetSprite(SingletonMonoBehaviour<GTextDataScript>.Instance.TutoSpriteName[PageNo]);
-        SetumeiLabel.GetComponent<TextMeshProUGUI>().text = SingletonMonoBehaviour<GTextDataScript>.Instance.TutoSetumeiString[PageNo];
+        SetumeiLabel.text = SingletonMonoBehaviour<GTextDataScript>.Instance.TutoSetumeiString[PageNo];
     }
 
     public void ModoruButtonOn() {

@@ -38,7 +38,7 @@ public class DropItemDialogScript : MonoBehaviour
         	if (vskins[i]!=EN_ITEM_KIND.ITEM_NONE){
 	            // The enum value is used directly as the index into ExItemData.param.
 	            IconImage[i].sprite = ItemIconAtlas.GetSprite(SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.ExItemData.param[(int)vskins[i]].IconName);
-            	SetumeiText[i].GetComponent<TextMeshProUGUI>().text = SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.ExItemData.param[(int)vskins[i]].Setumei;
+            	SetumeiText[i].text = SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.ExItemData.param[(int)vskins[i]].Setumei;
             	NewObj[i].SetActive(new_flg[i]);
             	ItemObj[i].SetActive(true);
             	count++;

@@ -667,14 +667,14 @@ public class ResultManagerScript : MonoBehaviour
             //クリアしたのはノーマルステージだけ
             if (PDataMSc.GameData.StageClearNo < (PDataMSc.KonkaiClearStageNo+1))
             {
-                PDataMSc.GameData.StageClearNo = (int)PDataMSc.KonkaiClearStageNo;
+                PDataMSc.GameData.StageClearNo = PDataMSc.KonkaiClearStageNo;
             }
             return false;
         }
 
         // For example, saved progress 3 and cleared stage 5 give start 4 and end 6.
         StageClearStartNo = PDataMSc.GameData.StageClearNo+1;
-        StageClearEndNo = (int)PDataMSc.KonkaiClearStageNo+1;
+        StageClearEndNo = PDataMSc.KonkaiClearStageNo+1;
         Debug.Log("ストーリーチェック StageClearStartNo = " + StageClearStartNo + ", StageClearEndNo = " + StageClearEndNo);
 
         if (StageClearEndNo - StageClearStartNo > 0)
@@ -705,7 +705,7 @@ public class ResultManagerScript : MonoBehaviour
         // Progress only moves forward, to the stage cleared in this run.
         if (PDataMSc.GameData.StageClearNo < StageClearEndNo)
         {
-            PDataMSc.GameData.StageClearNo = (int)PDataMSc.KonkaiClearStageNo;
+            PDataMSc.GameData.StageClearNo = PDataMSc.KonkaiClearStageNo;
         }
 
         return StoryAriFlg;

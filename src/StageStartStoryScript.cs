@@ -205,15 +205,13 @@ public class StageStartStoryScript : MonoBehaviour
 	{
 		BattleSceneFlg = bflg;
 
-		int ss_no = sno;
-
 		SetImageViewNo(sno);
 
-		Debug.Log("SetStoryData = " + ss_no + " , eno = " + eno);
-		if(ss_no > SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.GameData.StageClearNo || SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.GameData.TutorialSt == 0) {
+		Debug.Log("SetStoryData = " + sno + " , eno = " + eno);
+		if(sno > SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.GameData.StageClearNo || SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.GameData.TutorialSt == 0) {
 			Debug.Log("ストーリーあるよ");
 			OyaManagerObj = oya_obj;
-			ViewClearNo = ss_no;
+			ViewClearNo = sno;
 			EndClearNo = eno;
 			SkipObj.SetActive(true);
 			StartStoryBGM();
@@ -369,7 +367,7 @@ public class StageStartStoryScript : MonoBehaviour
 
 			BackImageObj.SetActive(true);
 			TachFunc();
-			TextMesh.gameObject.transform.localPosition = new Vector3(0, -0, 0);
+			TextMesh.gameObject.transform.localPosition = new Vector3(0, 0, 0);
 		}
 	}
 
@@ -385,7 +383,7 @@ public class StageStartStoryScript : MonoBehaviour
 			SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.ChTicket(-10, false);
 			itemViewScript.DrawItems();
 			itemViewScript.DrawTicketNum();
-			TextMesh.gameObject.transform.localPosition = new Vector3(0, -0, 0);
+			TextMesh.gameObject.transform.localPosition = new Vector3(0, 0, 0);
 			BuyItemObj.SetActive(false);
 			BackImageObj.SetActive(true);
 			TachFunc();
