@@ -35,9 +35,9 @@ public class StageStartStoryScript : MonoBehaviour
 	private int FinishMojiNum;
 	private int TypeMojiCt;
 	private float TypeMojiTimeCt;
-	private StringBuilder SB_b;
-	private StringBuilder SB_c;
-	private StringBuilder SB_d;
+	private StringBuilder SB_Typed;
+	private StringBuilder SB_Rest;
+	private StringBuilder SB_Hidden;
 	public GameObject SkipObj;
 
 	private EN_RESULT_TUTORIAL_KIND[]	TouchKind;
@@ -117,9 +117,9 @@ public class StageStartStoryScript : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-		SB_b = new StringBuilder();
-		SB_c = new StringBuilder();
-		SB_d = new StringBuilder();
+		SB_Typed = new StringBuilder();
+		SB_Rest = new StringBuilder();
+		SB_Hidden = new StringBuilder();
 
 		SetumeiNo = 0;
 		ImageNo = 0;
@@ -154,30 +154,30 @@ public class StageStartStoryScript : MonoBehaviour
 				TypeMojiCt ++;
 
 				//テキストの描画
-				SB_b.Length = 0;
-				SB_b.Append(GTextDataSc.Story_Text[ViewClearNo, SetumeiNo].Substring(0, TypeMojiCt));
+				SB_Typed.Length = 0;
+				SB_Typed.Append(GTextDataSc.Story_Text[ViewClearNo, SetumeiNo].Substring(0, TypeMojiCt));
 
-				SB_c.Length = 0;
-				SB_c.Append(GTextDataSc.Story_Text[ViewClearNo, SetumeiNo].Substring(TypeMojiCt));
+				SB_Rest.Length = 0;
+				SB_Rest.Append(GTextDataSc.Story_Text[ViewClearNo, SetumeiNo].Substring(TypeMojiCt));
 
-				if(SB_c.ToString() == string.Empty){
+				if(SB_Rest.ToString() == string.Empty){
 					//最後
-					TextMesh.text = "<alpha=#FF>" + SB_b;
+					TextMesh.text = "<alpha=#FF>" + SB_Typed;
 					TypeEffectEnd();
 				} 
 				else {
-					SB_d.Length = 0;
-					for(int i=0; i<SB_c.Length; i++){
+					SB_Hidden.Length = 0;
+					for(int i=0; i<SB_Rest.Length; i++){
 						
-						SB_d.Append(SB_c[i]);
+						SB_Hidden.Append(SB_Rest[i]);
 
-						if(SB_c[i] == '>') {
+						if(SB_Rest[i] == '>') {
 							// Any tag inside the hidden part may reset alpha, so transparency is
 							// reapplied after each closing '>'.
-							SB_d.Append("<alpha=#00>");
+							SB_Hidden.Append("<alpha=#00>");
 						}
 					}
-					TextMesh.text = "<alpha=#FF>" + SB_b + "<alpha=#00>" + SB_d;
+					TextMesh.text = "<alpha=#FF>" + SB_Typed + "<alpha=#00>" + SB_Hidden;
 					// Adding to the counter instead of resetting it keeps the rate at one letter
 					// per 0.05 s even with uneven frame times.
 					TypeMojiTimeCt += 0.05f;
