@@ -3,7 +3,7 @@ using UnityEngine;
 public partial class GTextDataScript : SingletonMonoBehaviour <GTextDataScript>
 {
 
-    [HideInInspector]    //”ñ•\Ž¦
+    [HideInInspector]    //非表示
     public string[,] Story_Text;
     [HideInInspector]
     public string[] StoryTitle;
