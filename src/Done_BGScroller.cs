@@ -26,9 +26,9 @@ public class Done_BGScroller : MonoBehaviour
 			// Stops once y passes -4.99, then snaps it to exactly -5, discarding any overshoot.
 			if(gameObject.transform.position.y<=(-4.99f)){
 				MoveFlg=false;
-				Vector3 wo=gameObject.transform.position;
-				wo.y=-5.0f;
-				gameObject.transform.position=wo;
+				Vector3 pos=gameObject.transform.position;
+				pos.y=-5.0f;
+				gameObject.transform.position=pos;
 			}
 		}
 	}

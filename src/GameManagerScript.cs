@@ -21,11 +21,11 @@ public class GameManagerScript : SingletonMonoBehaviour<GameManagerScript>
 	{
 		if (this != SingletonMonoBehaviour<GameManagerScript>.Instance)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
-			UnityEngine.Object.DontDestroyOnLoad(this);
+			DontDestroyOnLoad(this);
 		}
 	}
 

@@ -43,11 +43,11 @@ public class PlayerDataManagerScript : SingletonMonoBehaviour<PlayerDataManagerS
 	{
 		if (this != SingletonMonoBehaviour<PlayerDataManagerScript>.Instance)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
-			UnityEngine.Object.DontDestroyOnLoad(this);
+			DontDestroyOnLoad(this);
 			LoadData();
 		}
 	}

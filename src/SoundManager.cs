@@ -37,14 +37,14 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	{
 		if (this != SingletonMonoBehaviour<SoundManager>.Instance)
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
-			UnityEngine.Object.DontDestroyOnLoad(this);
-			BGMSource = base.gameObject.AddComponent<AudioSource>();
+			DontDestroyOnLoad(this);
+			BGMSource = gameObject.AddComponent<AudioSource>();
 			BGMSource.loop = true;
-			SESource = base.gameObject.AddComponent<AudioSource>();
+			SESource = gameObject.AddComponent<AudioSource>();
 			BGMClip = new AudioClip[Enum.GetValues(typeof(EN_BGM_KIND)).Length];
 			for (int i = 0; i < BGMClip.Length; i++)
 			{
